@@ -14,7 +14,7 @@ public class ARMapMgr : MonoBehaviour
 	public GameObject obj01, obj03, obj04, obj06, obj100, obj200;
 	public Renderer recogChecker;
 	public FlagPosSetter myPos;
-	public Camera mainCam;
+	public UnityEngine.Camera mainCam;
 
 	float lastRecogTime;
 	float lastCheckTime;

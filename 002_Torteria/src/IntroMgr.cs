@@ -32,6 +32,8 @@ public class IntroMgr : MonoBehaviour
 		Vuforia.VuforiaBehaviour.Instance.enabled = false;
 
 		UIFader.Instance.FadeIn(0.4f);
+
+		StartCoroutine(_ChangeLoading());
 	}
 
 	/// <summary>

@@ -27,9 +27,7 @@ public class ManDirectionSetter : MonoBehaviour {
 
 		coolTime = Time.time + 0.5f;
 
-		float	ang = Vector3.Angle(
-				Vector3.zero, 
-				new Vector3(0, AppMain.Instance.compassAngle, 0));
+		float	ang = Mathf.Repeat(AppMain.Instance.compassAngle, 360);
 
 		if(ang < 90 || ang > 270)
 			myImage.sprite = back;

@@ -30,18 +30,13 @@ public class Security : MonoBehaviour
 	public static string Utf8ToUtf16(string utf8String)
 	{
 		string ret = string.Empty;
-		byte[] btTest = Encoding.Unicode.GetBytes(utf8String);
-		// Converts UTF-16 bytes as if they were UTF-8, so the output follows from that byte-level
-		// reinterpretation.
+		// Each char holds one UTF-8 byte, as Utf16ToUtf8 wrote it.
+		byte[] btTest = Array.ConvertAll(utf8String.ToCharArray(), c => (byte)c);
 		byte[] output = Encoding.Convert(Encoding.UTF8, Encoding.Unicode, btTest);
 		
 		Debug.Log("utf16:"+output);
 			
-		for(int i = 0; i < output.Length; ++i)
-		{
-			byte[] by = new byte[]{output[i],0};
-			ret += BitConverter.ToChar(by,0);
-		}
+		ret = Encoding.Unicode.GetString(output);
 		
 		return ret;
 	}

@@ -24,6 +24,7 @@ public class TouchReceiver : MonoBehaviour
         myCol = GetComponent<Collider>();
         icon.sprite = Resources.Load<Sprite>("UI/" + myLocInfo.myType.ToString());
         title.text = myLocInfo.name;
+        TouchRaycaster.Instance.Add(this);
     }
 
     /// <summary>

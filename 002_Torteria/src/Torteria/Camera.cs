@@ -64,9 +64,7 @@ namespace Torteria
 			isSmoothLookAt = false;
 			smoothLookAtTrans = null;
 			if (isRestoreRotation) {
-				// This sets this object's transform, not Main's transform, which is the one the
-				// look-at rotates.
-				transform.rotation = originRotation;
+				Main.transform.rotation = originRotation;
 			}
 		}
 		
