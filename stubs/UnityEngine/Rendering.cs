@@ -64,6 +64,15 @@ namespace UnityEngine
 		{
 			return transform.position + transform.rotation * ViewPoint(position, position.z);
 		}
+
+		/// <summary>Screen pixels of a world point, z its depth in front of the camera.</summary>
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			Vector3 v = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+			float sx = orthographic ? orthographicSize * aspect : v.z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * aspect;
+			float sy = orthographic ? orthographicSize : v.z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+			return new Vector3((v.x / sx + 1f) * 0.5f * Screen.width, (v.y / sy + 1f) * 0.5f * Screen.height, v.z);
+		}
 	}
 
 	public class Shader : Object
