@@ -236,14 +236,14 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		bool alive;
+		bool particles;
 		public Color startColor { get; set; } = Color.white;
 		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; alive = true; }
+		public void Play() { isPlaying = true; particles = true; }
 		/// <summary>Stopping lets the emitted particles live on until Clear.</summary>
 		public void Stop() { isPlaying = false; }
-		public void Clear() { alive = isPlaying; }
-		public bool IsAlive() { return alive; }
+		public void Clear() { particles = false; }
+		public bool IsAlive() { return isPlaying || particles; }
 	}
 
 	public class AnimationClip : Object
