@@ -48,7 +48,7 @@ namespace UnityEngine.Headless
 
 namespace UnityEngine
 {
-	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, F = 102 }
+	public enum KeyCode { None = 0, Escape = 27, F = 102 }
 	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
 	public enum LocationServiceStatus { Stopped = 0, Initializing = 1, Running = 2, Failed = 3 }
 
@@ -154,7 +154,6 @@ namespace UnityEngine
 	public static class SleepTimeout
 	{
 		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public static class Time

@@ -1,6 +1,5 @@
 // Stand-in for Unity's Quaternion (headless engine replacement): plain maths with Unity's conventions.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -16,8 +15,6 @@ namespace UnityEngine
 
         public static Quaternion identity => new Quaternion(0f, 0f, 0f, 1f);
 
-        public void Set(float newX, float newY, float newZ, float newW) { x = newX; y = newY; z = newZ; w = newW; }
-
         public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 
         public static Quaternion Normalize(Quaternion q)
@@ -25,8 +22,6 @@ namespace UnityEngine
             float m = MathF.Sqrt(Dot(q, q));
             return m < Mathf.Epsilon ? identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
         }
-        public void Normalize() { this = Normalize(this); }
-        public Quaternion normalized => Normalize(this);
 
         public static Quaternion Inverse(Quaternion q)
         {
@@ -111,8 +106,6 @@ namespace UnityEngine
             return Normalize(new Quaternion(c.x, c.y, c.z, 1f + d));
         }
 
-        public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
-
         // Forward (+Z) goes to `forward`, up as close to `upwards` as possible.
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
         {
@@ -169,20 +162,6 @@ namespace UnityEngine
             return Normalize(new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb));
         }
 
-        public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            if (Dot(a, b) < 0f) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-            return Normalize(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
-        }
-
-        public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-        {
-            float angle = Angle(from, to);
-            if (angle == 0f) return to;
-            return SlerpUnclamped(from, to, Mathf.Min(1f, maxDegreesDelta / angle));
-        }
-
         // Degrees in [0, 180].
         public static float Angle(Quaternion a, Quaternion b)
         {
@@ -216,12 +195,5 @@ namespace UnityEngine
         public override bool Equals(object other) => other is Quaternion q && Equals(q);
         public override int GetHashCode() =>
             x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
-
-        public override string ToString() => ToString("F5");
-        public string ToString(string format)
-        {
-            var f = CultureInfo.InvariantCulture.NumberFormat;
-            return "(" + x.ToString(format, f) + ", " + y.ToString(format, f) + ", " + z.ToString(format, f) + ", " + w.ToString(format, f) + ")";
-        }
     }
 }

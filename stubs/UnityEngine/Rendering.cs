@@ -177,7 +177,6 @@ namespace UnityEngine
 		}
 
 		public void SetPixel(int x, int y, Color color) { pixels[y * width + x] = color; }
-		public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
 
 		/// <summary>The headless screen is blank, so the read area becomes opaque black.</summary>
 		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
@@ -220,11 +219,10 @@ namespace UnityEngine
 	public class Sprite : Object
 	{
 		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
-			return new Sprite { texture = texture, rect = rect, name = texture.name };
+			return new Sprite { texture = texture, name = texture.name };
 		}
 	}
 

@@ -15,7 +15,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction> calls = new List<UnityAction>();
 		public void AddListener(UnityAction call) { calls.Add(call); }
-		public void RemoveListener(UnityAction call) { calls.Remove(call); }
 		public void Invoke() { foreach (UnityAction a in calls.ToList()) a(); }
 	}
 }
@@ -35,7 +34,6 @@ namespace UnityEngine.EventSystems
 		public PointerEventData(EventSystem eventSystem) { }
 		public bool dragging { get; set; }
 		public Vector2 delta { get; set; }
-		public Vector2 position { get; set; }
 	}
 
 	public class EventTrigger : MonoBehaviour
