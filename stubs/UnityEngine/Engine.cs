@@ -369,10 +369,10 @@ namespace UnityEngine.Headless
 			RunRoutines();
 			RunInvokes();
 			SendAll("LateUpdate");
-			foreach (Camera cam in FindObjectsOfType<Camera>())
-				if (cam.enabled) foreach (MonoBehaviour mb in cam.GetComponents<MonoBehaviour>()) if (mb.live) Send(mb, "OnPreRender");
-			foreach (Camera cam in FindObjectsOfType<Camera>())
-				if (cam.enabled) foreach (MonoBehaviour mb in cam.GetComponents<MonoBehaviour>()) if (mb.live) Send(mb, "OnPostRender");
+			Camera[] cameras = FindObjectsOfType<Camera>().Where(c => c.enabled).ToArray();
+			foreach (string message in new[] { "OnPreRender", "OnPostRender" })
+				foreach (Camera cam in cameras)
+					foreach (MonoBehaviour mb in cam.GetComponents<MonoBehaviour>()) if (mb.live) Send(mb, message);
 			GUI.calls.Clear();
 			SendAll("OnGUI");
 			RunDestroys();

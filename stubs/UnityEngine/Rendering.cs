@@ -165,26 +165,17 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		Color[] pixels;
-
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
 		{
 			this.width = width;
 			this.height = height;
-			pixels = new Color[Math.Max(0, width * height)];
 		}
 
-		public void SetPixel(int x, int y, Color color) { pixels[y * width + x] = color; }
-
-		/// <summary>The headless screen is blank, so the read area becomes opaque black.</summary>
-		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
-		{
-			for (int y = 0; y < (int)source.height && destY + y < height; y++)
-				for (int x = 0; x < (int)source.width && destX + x < width; x++)
-					SetPixel(destX + x, destY + y, Color.black);
-		}
+		/// <summary>Nothing reads pixels headless, so writes and screen reads (of a blank screen) keep none.</summary>
+		public void SetPixel(int x, int y, Color color) { }
+		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true) { }
 
 		public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) { }
 
