@@ -1,4 +1,6 @@
 // The app's screens, run from the player as a user runs them (jobs 1-10).
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Headless;
@@ -66,6 +68,12 @@ public class AppScreenTests
 		Assert.False(Host.Saw("quit"));
 		p.Do("wait 0.1");
 		Assert.Single(Host.Seen("quit"));
+		p = Menu();
+		QuizPopupMgr q = QuizPopupMgr.Instance;
+		int n = 0;
+		q.Show("a", () => q.Show("b", () => n++));
+		p.Do("press OnButtonYes", "wait 0.5", "press OnButtonYes", "wait 0.5");
+		Assert.Equal(1, n);
 	}
 
 	[Fact]
@@ -307,5 +315,29 @@ public class AppScreenTests
 		ConfigMgr c = ConfigMgr.Instance;
 		Assert.Equal((0, 3, 3, 1), (c.KyungNameToIdx("한라산"), c.KyungNameToIdx("천지연폭포"), c.PoomNameToIdx("갈옷"), c.MeNameToIdx("고기국수")));
 		Assert.Equal((-1, -1, -1), (c.KyungNameToIdx("감귤"), c.PoomNameToIdx("x"), c.MeNameToIdx("")));
+	}
+
+	[Fact]
+	public void PlaceTableSkipsEmptyImageCellAndReadsDotDecimalsInAnyCulture()
+	{
+		string dir = Directory.CreateTempSubdirectory().FullName, res = Engine.ResourcesPath;
+		File.WriteAllText(dir + "/jeju_config.txt", "#" + new string('\t', 19) + "\n1\teastern\tb.png\ti1.png\t\ti3.png\tf\tn\tne\td\tde\ta\tae\tbs\tbse\tc\tu\t33.5\t126.25\t3\n");
+		File.WriteAllText(dir + "/pharmacy.txt", "#\t\t\t\t\na\tb\tc\td\te\n");
+		CultureInfo culture = CultureInfo.CurrentCulture, comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		(comma.NumberFormat.NumberDecimalSeparator, comma.NumberFormat.NumberGroupSeparator) = (",", ".");
+		try
+		{
+			(Engine.ResourcesPath, CultureInfo.CurrentCulture) = (dir, comma);
+			Host.Bare();
+			GameInfo g = GameInfo.Instance;
+			Engine.Step();
+			GameInfo.PlaceData pl = g.places.Single();
+			Assert.Equal(("i1,i3", "f", "u", 33.5f, 126.25f, 3), (string.Join(",", pl.images), pl.flagImage, pl.url, pl.lat, pl.lon, pl.flagType));
+		}
+		finally
+		{
+			(Engine.ResourcesPath, CultureInfo.CurrentCulture) = (res, culture);
+			Directory.Delete(dir, true);
+		}
 	}
 }

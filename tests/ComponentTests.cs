@@ -165,6 +165,8 @@ public class ComponentTests
 		string[,] d = TextUtil.ParseExcelText("#h\tx\n\"a\" \t b\\nc\n#z\nd\te\n");
 		Assert.Equal(2, d.GetLength(0));
 		Assert.Equal(new[] { "a", "b\nc", "d", "e" }, d.Cast<string>());
+		Assert.Equal(new[] { "a", "b" }, TextUtil.ParseExcelText("#h\tx\n\na\tb\tc").Cast<string>());
+		Assert.Equal(0, TextUtil.ParseExcelText("").GetLength(0));
 		System.DateTime t = new System.DateTime(2024, 3, 5, 9, 5, 0);
 		Assert.Equal("2024.3.5(화)", DateTimeUtil.ToDateString(t));
 		Assert.Equal("09:05", DateTimeUtil.ToTimeString(t));
@@ -365,6 +367,8 @@ public class ComponentTests
 		Assert.False(img.gameObject.activeSelf);
 		Engine.Step();
 		Assert.True(img.gameObject.activeSelf && img.color.a < 0.1f);
+		Engine.Run(0.3f);
+		f.Show();
 		Engine.Run(1);
 		Assert.Equal((0.8f, true, true), (img.color.a, b.interactable, f.IsShow));
 		f.Hide();
@@ -545,6 +549,11 @@ public class ComponentTests
 			Assert.Equal(Vector2.zero, pos()[shown]);
 			Assert.Contains(pos()[1 - shown], new[] { br.left, br.right, br.top, br.bottom });
 		}
+		Object.Destroy(br);
+		BannerRotation one = Go("one").AddComponent<BannerRotation>();
+		one.banners = new[] { br.banners[0] };
+		Assert.True(System.Threading.Tasks.Task.Run(() => Engine.Run(7)).Wait(5000));
+		Assert.Equal(Vector2.zero, pos()[0]);
 	}
 
 	[Fact]
@@ -721,7 +730,7 @@ public class ComponentTests
 		MeshFilter mf = g.AddComponent<MeshFilter>();
 		g.AddComponent<Torteria.IgnoreFrustumCulling>().adjustCenter = Vector3.up;
 		Engine.Step();
-		Assert.Equal((new Vector3(1, 3, 3), Vector3.one * 500), (mf.mesh.bounds.center, mf.mesh.bounds.size));
+		Assert.Equal((Vector3.up, Vector3.one * 500), (mf.mesh.bounds.center, mf.mesh.bounds.size));
 	}
 
 	[Fact]
@@ -743,6 +752,11 @@ public class ComponentTests
 		hl.IsShow = false;
 		Animate(6);
 		Assert.Equal(0, Yaw(head), 0.01);
+		hl.IsShow = true;
+		hl.segments = new[] { new Torteria.BendingSegment { firstTransform = neck.transform, lastTransform = neck.transform, thresholdAngleDifference = 180, maxAngleDifference = 180 }, hl.segments[0] };
+		hl.SetupSegment();
+		Animate(6);
+		Assert.Equal(45, Yaw(head), 0.01);
 		Assert.Empty(Engine.Errors);
 	}
 

@@ -19,7 +19,7 @@ public class FrameworkTests
 	class FadeLog : Torteria.IFaderEvent
 	{
 		public string Log = "";
-		public void OnFadeIn(object p) { Log += "in " + p + ";"; }
+		public void OnFadeIn(object p) { Log += "in " + p + ";"; if ("back".Equals(p)) Fader.Instance.StartFadeOut(0.5f); }
 		public void OnFadeOut(object p) { Log += "out " + p + ";"; if ("chain".Equals(p)) Fader.Instance.StartFadeIn(0.5f); }
 	}
 
@@ -151,6 +151,10 @@ public class FrameworkTests
 		Engine.Run(0.6f);
 		Assert.Equal("out k;out chain;", log.Log);
 		Assert.InRange(Alpha(), 0.5f, 0.95f);
+		f.StartFadeIn(log, "back", 0.5f);
+		Engine.Run(0.8f);
+		Assert.Equal("out k;out chain;in back;", log.Log);
+		Assert.InRange(Alpha(), 0.2f, 0.9f);
 	}
 
 	[Fact]
@@ -266,6 +270,13 @@ public class FrameworkTests
 		}
 		Assert.Equal(new[] { DIR.UP, DIR.RIGHT, DIR.DOWN, DIR.LEFT }, dirs);
 		Assert.Equal(STATE.DRAG_RELEASE_LEFT, Up());
+		Engine.Run(0.5f);
+		Go(500, 500);
+		Up();
+		Go(500, 500);
+		Assert.Equal(STATE.NONE, Go(500, 500));
+		Engine.Run(0.15f);
+		Assert.True(t.IsPushedLeft);
 	}
 
 	[Fact]
@@ -310,6 +321,9 @@ public class FrameworkTests
 		Assert.Equal(1f, Drag(100, 0.5f));
 		Assert.Equal(1f, Drag(4, 2.5f));
 		Assert.Equal(0f, Drag(1, 3));
+		t.DragSens.UpdateDragOff(new Vector3(x, 0, 0));
+		x += 5000;
+		Assert.Equal(0f, Drag(1, 0.5f));
 	}
 
 	[Fact]

@@ -58,10 +58,11 @@ public class BannerRotation : MonoBehaviour {
 
 	void	FixedUpdate ()
 	{
-		if( coolTime > Time.time)
+		// A single banner has no other to swap to.
+		if( coolTime > Time.time || banners.Length < 2)
 			return;
 
-		// Retries until it draws an index different from curIdx. With one banner this never ends.
+		// Retries until it draws an index different from curIdx.
 		while(true)
 		{
 			int	nxtIdx = Random.Range(0, banners.Length);

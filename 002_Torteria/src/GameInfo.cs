@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 using System.Collections.Generic;
 
@@ -124,15 +125,13 @@ public class GameInfo : Singleton<GameInfo>
                     break;
             }
             pd.bannerImage = data[i, idx++].Replace(".png",string.Empty);
-			// Up to three optional images. idx only advances when a cell is filled, so an empty
-			// cell shifts every later column. An empty image cell must therefore come last or the
-			// row misreads.
-			if(string.IsNullOrEmpty(data[i, idx]) == false	)
-	            pd.images.Add(data[i, idx++].Replace(".png",string.Empty));
-			if(string.IsNullOrEmpty(data[i, idx]) == false	)
-	            pd.images.Add(data[i, idx++].Replace(".png",string.Empty));
-			if(string.IsNullOrEmpty(data[i, idx]) == false	)
-	            pd.images.Add(data[i, idx++].Replace(".png",string.Empty));
+			// Up to three optional images; an empty cell is skipped and the next column read.
+			if(string.IsNullOrEmpty(data[i, idx++]) == false	)
+	            pd.images.Add(data[i, idx - 1].Replace(".png",string.Empty));
+			if(string.IsNullOrEmpty(data[i, idx++]) == false	)
+	            pd.images.Add(data[i, idx - 1].Replace(".png",string.Empty));
+			if(string.IsNullOrEmpty(data[i, idx++]) == false	)
+	            pd.images.Add(data[i, idx - 1].Replace(".png",string.Empty));
 
 			// Column order below must match the table exactly; Convert throws on a non-numeric
 			// lat, lon or flag type.
@@ -148,8 +147,8 @@ public class GameInfo : Singleton<GameInfo>
             pd.callNumber = data[i, idx++];
             pd.url = data[i, idx++];
 
-            pd.lat = Convert.ToSingle(data[i, idx++]);
-            pd.lon = Convert.ToSingle(data[i, idx++]);
+            pd.lat = Convert.ToSingle(data[i, idx++], CultureInfo.InvariantCulture);
+            pd.lon = Convert.ToSingle(data[i, idx++], CultureInfo.InvariantCulture);
 			pd.flagType = Convert.ToInt32(data[i, idx++]);
 			
 			places.Add( pd );

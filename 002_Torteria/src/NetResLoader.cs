@@ -262,6 +262,7 @@ public class NetResLoader : Singleton<NetResLoader>
 		if(resp != null)
 		{
 		    int.TryParse(resp.Headers.Get("Content-Length"), out len);
+		    resp.Close();
 		}
 		return len;
 	}

@@ -10,6 +10,7 @@ using Torteria;
 public class QuizPopupMgr : MonoBehaviour {
 	public delegate void YesDelegate();
 	private event YesDelegate OnYes;
+	private YesDelegate pendingYes;
 
 	private UISlideInOut mySlide;
 	private UIFaderChilds myFader;
@@ -56,8 +57,10 @@ public class QuizPopupMgr : MonoBehaviour {
 
 	public void OnButtonYes() {
 		if(!IsShow) return;
-		// The callback runs 0.4 seconds later, after Hide has begun the slide-out, and the event
-		// is then emptied.
+		// The callbacks are taken out of the event now and run 0.4 seconds later, after Hide has
+		// begun the slide-out, so a popup shown meanwhile keeps its own.
+		pendingYes = OnYes;
+		OnYes = null;
 		Invoke("BroadcastYesCallback", 0.4f);
 		Hide();
 		return;
@@ -69,7 +72,6 @@ public class QuizPopupMgr : MonoBehaviour {
 	}
 
 	void BroadcastYesCallback() {
-		OnYes();
-		OnYes = null;
+		pendingYes();
 	}
 }

@@ -171,7 +171,7 @@ public class SerializeUtil {
     /// </summary>
     List<DataUnit> units = new List<DataUnit>();
     /// <summary>
-    /// Read cursor into units; only a successful Get call or Decode moves it.
+    /// Read cursor into units; only a successful Get call, Clear or Decode moves it.
     /// </summary>
     int curUnitIdx = 0;
 
@@ -183,6 +183,7 @@ public class SerializeUtil {
     public void Clear()
     {
         units.Clear();
+        curUnitIdx = 0;
     }
 
     /// <summary>

@@ -1,7 +1,7 @@
 /*
- * Parses tab-separated text into a string grid. Lines starting with '#' are skipped and the first
- * line fixes the column count. Each cell has spaces and double quotes stripped, and any
- * backslash-n pair becomes a newline.
+ * Parses tab-separated text into a string grid. Empty lines and lines starting with '#' are
+ * skipped and the first line fixes the column count. Each cell has spaces and double quotes
+ * stripped, and any backslash-n pair becomes a newline.
  */
 using System;
 using UnityEngine;
@@ -34,7 +34,7 @@ public class TextUtil {
     {
         string[,] data = null;
 
-        string[] lines = fullText.Trim().Split('\n');
+        string[] lines = fullText.Trim().Replace("\r\n", "\n").Split('\n');
         if (lines == null || lines.Length < 1)
             return null;
 
@@ -45,22 +45,22 @@ public class TextUtil {
         int rowIdx = 0;
         for (int i = 0; i < lines.Length; i++)
         {
-			if (lines [i] [0] == '#') {
+			if (lines [i].Length == 0 || lines [i] [0] == '#') {
 				continue;
 			}
 
 			rowIdx++;
         }
 
-        // The row count is the number of non-comment lines found in the first pass. The column
-        // count comes from the first line, even when that line is a comment. Cells missing from
-        // shorter rows stay null.
+        // The row count is the number of non-empty, non-comment lines found in the first pass. The
+        // column count comes from the first line, even when that line is a comment. Cells missing
+        // from shorter rows stay null, and cells past it in longer rows are dropped.
         data = new string[rowIdx, col.Length];
 
         rowIdx = 0;
         for (int i = 0; i < lines.Length; i++)
         {
-			if (lines [i] [0] == '#') {
+			if (lines [i].Length == 0 || lines [i] [0] == '#') {
 				continue;
 			}
 
@@ -69,7 +69,7 @@ public class TextUtil {
             if (col == null || col.Length < 1)
                 return null;
 
-            for (int j = 0; j < col.Length; j++)
+            for (int j = 0; j < col.Length && j < data.GetLength(1); j++)
             {
                 //" を削除。　\n を改行コードに変換
                 data[rowIdx, j] = col[j].Trim(new Char[]{' ', '"'}).Replace("\\n", "\n");

@@ -165,9 +165,9 @@ public class UIFaderChilds : MonoBehaviour
 
     void FadeIn()
     {
-        // A fade-out still in progress is cancelled by restoring the stored alphas first.
+        // A fade still in progress is cancelled by restoring the stored alphas first.
         // Otherwise FadeIn would record the half-faded alphas as the targets.
-        if (fadeState == FadeState.FADEOUT)
+        if (fadeState != FadeState.NONE)
         {
             RestoreFadeAlpha();
         }

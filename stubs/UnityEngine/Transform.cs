@@ -109,8 +109,6 @@ namespace UnityEngine
 			else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
 		}
 
-		public void Translate(Vector3 translation) { position += rotation * translation; }
-
 		/// <summary>Swaps this plain Transform for a RectTransform in place, as adding one does in Unity.</summary>
 		internal RectTransform MakeRect()
 		{

@@ -123,11 +123,11 @@ namespace Torteria
 				Vector3 newAddPos = new Vector3(Random.Range(-range, range),
 				                           Random.Range(-range, range),
 				                           Random.Range(-range, range));
-				Main.transform.Translate(newAddPos);
+				Main.transform.position += newAddPos;
 				yield return new WaitForSeconds(interval);
 				// Each random offset is undone before the next one, so the camera ends where it
 				// started, apart from any move applied during the shake.
-				Main.transform.Translate(-newAddPos);
+				Main.transform.position -= newAddPos;
 			}
 			isShaking = false;
 		}

@@ -78,6 +78,10 @@ namespace Torteria
 			}
 			
 			dists.Add(new DistanceEntry(Vector3.Distance(prevPos, curPos), Time.time));
+			// After a release the next drag starts afresh, wherever it begins.
+			if (!isDragOn) {
+				prevPos = Vector3.zero;
+			}
 			CleanDistanceEntry();
 			
 			avgDist = CalcAvgDistance();

@@ -51,11 +51,11 @@ namespace Torteria
             // VoidEventOnce
             if (VoidEventMapOnce.ContainsKey(event_))
             {
-                VoidEventMapOnce[event_]();
-                // Removal follows the call, so an exception from an observer leaves the one-shot
-                // entry in place, and a one-shot observer added for this key while it runs is
-                // dropped along with it.
+                Action once = VoidEventMapOnce[event_];
+                // Removal comes before the call, so a one-shot observer added for this key while
+                // it runs is kept for the next notification.
                 VoidEventMapOnce.Remove(event_);
+                once();
             }
         }
 
@@ -147,8 +147,9 @@ namespace Torteria
             // MultyEvent
             if (MultyObjEventMapOnce.ContainsKey(event_))
             {
-                MultyObjEventMapOnce[event_](data);
+                EventCallback once = MultyObjEventMapOnce[event_];
                 MultyObjEventMapOnce.Remove(event_);
+                once(data);
             }
         }
 

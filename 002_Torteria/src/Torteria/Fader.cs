@@ -90,7 +90,12 @@ namespace Torteria
                         {
                             callbackTarget.OnFadeIn(callbackParameter);
                         }
-                        curState = FadeState.FADE_STATE_NOTHING;
+                        // A new fade started inside OnFadeIn clears completed or sets another
+                        // state, and keeps it.
+                        if (completed && curState == FadeState.FADE_STATE_FADEIN)
+                        {
+                            curState = FadeState.FADE_STATE_NOTHING;
+                        }
                         break;
                     case FadeState.FADE_STATE_FADEOUT:
                         if (callbackTarget != null)
@@ -98,10 +103,10 @@ namespace Torteria
                             callbackTarget.OnFadeOut(callbackParameter);
                         }
                         // コールバック内でFadeInしている可能性があるためチェック
-                        if (curState == FadeState.FADE_STATE_FADEOUT)
+                        if (completed && curState == FadeState.FADE_STATE_FADEOUT)
                         {
-                            // Only a fade-out still in its own state is moved on; a new fade
-                            // started inside OnFadeOut keeps the state it set.
+                            // Only the finished fade-out is moved on; a new fade started inside
+                            // OnFadeOut clears completed or sets another state, and keeps it.
                             if (isKeepColor)
                             {
                                 curState = FadeState.FADE_STATE_FADEOUT_STAY;
@@ -165,6 +170,7 @@ namespace Torteria
                     texture.SetPixel(j, i, color);
                 }
             }
+            texture.Apply();
 
             // キャッシュ
             colorMap.Add(color, texture);

@@ -48,11 +48,11 @@ namespace Torteria
             get { return globalResponsiveness; }
             set
             {
-                globalResponsiveness = value;
                 if (globalResponsiveness != value)
                 {
                     applyGlobalResponsiveness = 0f;
                 }
+                globalResponsiveness = value;
                 foreach (var rSegment in segments)
                 {
                     // adjustedForRespons is (responsiveness + ramp) * ramp, so it is 0 while the
@@ -250,11 +250,11 @@ namespace Torteria
                     }
 
 
-                    // With no target angle and the segment already at rest, this return ends the
-                    // whole LateUpdate, not just this segment.
+                    // With no target angle and the segment already at rest, this segment is skipped
+                    // and the next one still runs.
                     if (angleH == 0 && angleV == 0 && Mathf.Abs(segment.angleH) < 0.001f && Mathf.Abs(segment.angleV) < 0.001f)
                     {
-                        return;
+                        continue;
                     }
 
                     // Abs(x) / x gives the sign, or NaN for 0, which compares unequal to anything;

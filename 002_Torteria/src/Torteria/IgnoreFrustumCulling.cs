@@ -14,7 +14,7 @@ namespace Torteria
         void Start()
         {
             var mesh = GetComponent<MeshFilter>().mesh;
-            mesh.bounds = new Bounds(transform.position + adjustCenter, Vector3.one * meshBoundsSize);
+            mesh.bounds = new Bounds(adjustCenter, Vector3.one * meshBoundsSize);
         }
     }
 }

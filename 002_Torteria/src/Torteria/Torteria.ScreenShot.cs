@@ -16,6 +16,7 @@ namespace Torteria
 
 		public void ClearScreenShot()
 		{
+			Destroy(this.screenShot);
 			this.screenShot = null;
 		}
 
@@ -42,6 +43,7 @@ namespace Torteria
 		
 		protected void CaptureScreen()
 		{
+			Destroy(screenShot);
 			screenShot = null;
 			// Size is truncated to whole pixels; ReadPixels copies from the active render target.
 			screenShot = new Texture2D((int)rc.width, (int)rc.height, TextureFormat.RGB24, false);

@@ -31,8 +31,8 @@ namespace Torteria
 		float startPosUpdateTime = 0;	// update start pos for dragging.
 
 		/// <summary>
-		/// In modern mode a press held 0.13 s past the last click time without passing the drag
-		/// threshold becomes PUSHED_LEFT.
+		/// In modern mode a press held 0.13 s past its start without passing the drag threshold
+		/// becomes PUSHED_LEFT.
 		/// </summary>
 		const float PUSHED_TIME = 0.13f;	//Modern Mode.
 		float clickStartTime = 0f;			//Modern Mode.
@@ -67,6 +67,7 @@ namespace Torteria
 		{
 			if (Input.GetMouseButtonDown(0) == true)		// LEFT click start or DBCLICK starts.
 			{
+				clickStartTime = Time.time;
 				// 누른 시점의 스크린 좌표.
 				if (lastLeftClick.eventTime + DB_CLICK_TIME > Time.time)
 				{
@@ -99,10 +100,7 @@ namespace Torteria
 					if (distance > Mathf.Min(Screen.width, Screen.height) * DRAG_DISTANCE_RATE)
 					{
 						curState.dragCount++;
-						// This stores the time since the last event, not a running sum.
-						// dragAvgSpeed therefore shrinks as dragCount grows, even at a steady
-						// pace.
-						curState.dragAccSpeed = Time.time - curState.eventTime;
+						curState.dragAccSpeed += Time.time - curState.eventTime;
 						curState.dragAvgSpeed = (float)(curState.dragAccSpeed / curState.dragCount);
 						curState.state = InputState.STATE.DRAG_LEFT;
 						curState.eventTime = Time.time;
@@ -129,7 +127,7 @@ namespace Torteria
 							curState.dragDir = currentDir;
 						}
 					}
-					else if (lastLeftClick.eventTime + PUSHED_TIME <= Time.time)
+					else if (clickStartTime + PUSHED_TIME <= Time.time)
 					{
 						curState.state = InputState.STATE.PUSHED_LEFT;
 						curState.eventTime = Time.time;
@@ -150,7 +148,7 @@ namespace Torteria
 					if (distance > Screen.height * DRAG_DISTANCE_RATE)	// 자동으로 전이 되는 드래그.
 					{
 						curState.dragCount++;
-						curState.dragAccSpeed = Time.time - curState.eventTime;
+						curState.dragAccSpeed += Time.time - curState.eventTime;
 						curState.dragAvgSpeed = (float)(curState.dragAccSpeed / curState.dragCount);
 						curState.state = InputState.STATE.DRAG_LEFT;
 						curState.eventTime = Time.time;
@@ -167,7 +165,7 @@ namespace Torteria
 					if (curState.originPos != Input.mousePosition)
 					{
 						curState.dragCount++;
-						curState.dragAccSpeed = Time.time - curState.eventTime;
+						curState.dragAccSpeed += Time.time - curState.eventTime;
 						curState.dragAvgSpeed = (float)(curState.dragAccSpeed / curState.dragCount);
 						curState.eventTime = Time.time;
 						curState.dragDistanceX = Input.mousePosition.x - curState.originPos.x;
@@ -276,7 +274,7 @@ namespace Torteria
 					if (distance > Screen.height * DRAG_DISTANCE_RATE)
 					{
 						curState.dragCount++;
-						curState.dragAccSpeed = Time.time - curState.eventTime;
+						curState.dragAccSpeed += Time.time - curState.eventTime;
 						curState.dragAvgSpeed = (float)(curState.dragAccSpeed / curState.dragCount);
 						curState.state = InputState.STATE.DRAG_LEFT;
 						curState.eventTime = Time.time;
@@ -293,7 +291,7 @@ namespace Torteria
 					if (curState.originPos != Input.mousePosition)	// 드래그는 했지만 멈춰 있는 경우도 있기 때문이다.
 					{
 						curState.dragCount++;
-						curState.dragAccSpeed = Time.time - curState.eventTime;
+						curState.dragAccSpeed += Time.time - curState.eventTime;
 						curState.dragAvgSpeed = (float)(curState.dragAccSpeed / curState.dragCount);
 						curState.eventTime = Time.time;
 						curState.dragDistanceX = Input.mousePosition.x - curState.originPos.x;
