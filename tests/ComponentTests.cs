@@ -552,7 +552,9 @@ public class ComponentTests
 		Object.Destroy(br);
 		BannerRotation one = Go("one").AddComponent<BannerRotation>();
 		one.banners = new[] { br.banners[0] };
-		Assert.True(System.Threading.Tasks.Task.Run(() => Engine.Run(7)).Wait(5000));
+		Thread run = new Thread(() => Engine.Run(7)) { IsBackground = true };
+		run.Start();
+		Assert.True(run.Join(5000));
 		Assert.Equal(Vector2.zero, pos()[0]);
 	}
 
