@@ -13,9 +13,8 @@ public partial class Red_rotateThis : MonoBehaviour {
 		rotationVector = new Vector3 (rotationSpeedX, rotationSpeedY, rotationSpeedZ);
 	}
 	public virtual void Update () {
-		bool localSpace = true;
 		// At 60 fps with a speed of 90, each frame turns 1.5 degrees.
-		if (local == localSpace) this.transform.Rotate (new Vector3 (rotationSpeedX, rotationSpeedY, rotationSpeedZ) * Time.deltaTime);
+		if (local) this.transform.Rotate (new Vector3 (rotationSpeedX, rotationSpeedY, rotationSpeedZ) * Time.deltaTime);
 		if (!local) this.transform.Rotate (new Vector3 (rotationSpeedX, rotationSpeedY, rotationSpeedZ) * Time.deltaTime, Space.World);
 	}
 	public virtual void Main () {
