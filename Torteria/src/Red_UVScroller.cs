@@ -17,7 +17,7 @@ public partial class Red_UVScroller : MonoBehaviour {
 		this.GetComponent<Renderer>().materials[targetMaterialSlot].SetTextureOffset("_MainTex", new Vector2 (timeWentX, timeWentY));
 	}
 	public virtual void OnEnable () {
-		this.GetComponent<Renderer>().materials[targetMaterialSlot].SetTextureOffset("_MainTex", new Vector2 (0, 0));
+		this.GetComponent<Renderer>().materials[targetMaterialSlot].SetTextureOffset("_MainTex", Vector2.zero);
 		timeWentX = 0;
 		timeWentY = 0;
 	}
