@@ -111,11 +111,11 @@ public class AppMain : MonoBehaviour
 	public int	DistanceInMetric(
 			float	lat1, float lon1, float lat2, float lon2 )
 	{
-		int	xxx =
+		int	result =
 			(int)(DistanceInKmBetweenEarthCoordinates(
 						lat1, lon1, lat2, lon2 ) *1000);
 		
-		return	xxx;
+		return	result;
 	}
 
 	void	NextScene ()
