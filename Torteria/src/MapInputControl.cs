@@ -54,10 +54,10 @@ public class MapInputControl : MonoBehaviour
     void OnPinch(float scale)
     {
         // Scale change is damped by sensitive; a pinch of 1.4 with the default 0.25 adds 0.1.
-        float maxScale = goalScale.x + (scale - 1.0f) * sensitive;
-        maxScale = Mathf.Clamp(maxScale, min, max);
+        float newScale = goalScale.x + (scale - 1.0f) * sensitive;
+        newScale = Mathf.Clamp(newScale, min, max);
 
-        goalScale = new Vector3(maxScale, maxScale, maxScale);
+        goalScale = new Vector3(newScale, newScale, newScale);
 
         isPinch = true;
     }
