@@ -38,11 +38,11 @@ public class FocusLocation : MonoBehaviour {
 	
 		// Clamped so the scaled map edges never scroll inside the canvas. X is negated because the
 		// map moves left to show points to the right.
-		float	maxX = -Mathf.Clamp( tx * curScale - canvasWidth * 0.5f, 0, rt.sizeDelta.x * curScale - canvasWidth );
+		float	goalX = -Mathf.Clamp( tx * curScale - canvasWidth * 0.5f, 0, rt.sizeDelta.x * curScale - canvasWidth );
 		// Y uses -ty because map child positions run downward as negative values.
-		float	maxY = Mathf.Clamp(-ty * curScale - canvasHeight * 0.5f, 0, rt.sizeDelta.y * curScale - canvasHeight); 
+		float	goalY = Mathf.Clamp(-ty * curScale - canvasHeight * 0.5f, 0, rt.sizeDelta.y * curScale - canvasHeight); 
 
-		rt.anchoredPosition = Vector2.Lerp( rt.anchoredPosition, new Vector2( maxX,maxY ), Time.deltaTime * 2 );
+		rt.anchoredPosition = Vector2.Lerp( rt.anchoredPosition, new Vector2( goalX,goalY ), Time.deltaTime * 2 );
 	}
 
 	public	void	OnFocusMyPos ()
