@@ -150,14 +150,14 @@ public class ToastFader : MonoBehaviour {
 			if(fadeState == FadeState.FADEOUT) {
 				// The alpha changes by 2 per second, so a full 0 to 1 fade takes about half a
 				// second.
-				a.a -= Time.deltaTime * 2;
+				a.a -= Time.deltaTime * SLIDE_HIDE_SPEED;
 				if(a.a > 0) {
 					goingOn = true;
 				} else {
 					a.a = 0;
 				}
 			} else if(fadeState == FadeState.FADEIN) {
-				a.a += Time.deltaTime * 2;
+				a.a += Time.deltaTime * SLIDE_SHOW_SPEED;
 				if(a.a < imageAlphas[i]) {
 					goingOn = true;
 				} else {
@@ -169,14 +169,14 @@ public class ToastFader : MonoBehaviour {
 		for(int i = 0; texts != null && i < texts.Length; i++) {
 			Color a = texts[i].color;
 			if(fadeState == FadeState.FADEOUT) {
-				a.a -= Time.deltaTime * 2;
+				a.a -= Time.deltaTime * SLIDE_HIDE_SPEED;
 				if(a.a > 0) {
 					goingOn = true;
 				} else {
 					a.a = 0;
 				}
 			} else if(fadeState == FadeState.FADEIN) {
-				a.a += Time.deltaTime * 2;
+				a.a += Time.deltaTime * SLIDE_SHOW_SPEED;
 				if(a.a < textAlphas[i]) {
 					goingOn = true;
 				} else {
@@ -191,14 +191,14 @@ public class ToastFader : MonoBehaviour {
 			ColorBlock cb = buttons[i].colors;
 			Color a = cb.normalColor;
 			if(fadeState == FadeState.FADEOUT) {
-				a.a -= Time.deltaTime * 2;
+				a.a -= Time.deltaTime * SLIDE_HIDE_SPEED;
 				if(a.a > 0) {
 					goingOn = true;
 				} else {
 					a.a = 0;
 				}
 			} else if(fadeState == FadeState.FADEIN) {
-				a.a += Time.deltaTime * 2;
+				a.a += Time.deltaTime * SLIDE_SHOW_SPEED;
 				if(a.a < buttonAlphas[i]) {
 					goingOn = true;
 				} else {
