@@ -95,8 +95,8 @@ namespace Torteria
                 BendingSegment seg = segments[si];
                 // Rotation of the first bone's parent; its inverse converts world directions into
                 // that parent's space, where all reference directions are kept.
-                Quaternion rootRotInv = seg.firstTransform.parent.rotation;
-                Quaternion invRootRot = Quaternion.Inverse(rootRotInv);
+                Quaternion rootRot = seg.firstTransform.parent.rotation;
+                Quaternion invRootRot = Quaternion.Inverse(rootRot);
                 vHeadPosAverage = seg.firstTransform.position;
 
                 // Find the refernce directions by unrotating the world directions of the root node
@@ -165,8 +165,8 @@ namespace Torteria
             foreach (BendingSegment segment in segments)
             {
                 float angleH = 0, angleV = 0;
-                Quaternion rootRotInv = segment.firstTransform.parent.rotation;
-                Quaternion invRootRot = Quaternion.Inverse(rootRotInv);
+                Quaternion rootRot = segment.firstTransform.parent.rotation;
+                Quaternion invRootRot = Quaternion.Inverse(rootRot);
 
                 // The markers give the last bone's current look and up directions as animated this
                 // frame, in the parent space.
@@ -305,12 +305,12 @@ namespace Torteria
 
                 // World-space rotation carrying the reference look/up frame onto the new one, both
                 // expressed through the parent rotation.
-                Quaternion newRot = rootRotInv * Quaternion.LookRotation(outLook, segment.dirUp) * Quaternion.Inverse(rootRotInv * Quaternion.LookRotation(segment.referenceLookDir, segment.referenceUpDir));
+                Quaternion newRot = rootRot * Quaternion.LookRotation(outLook, segment.dirUp) * Quaternion.Inverse(rootRot * Quaternion.LookRotation(segment.referenceLookDir, segment.referenceUpDir));
 
                 // Each bone gets an equal share; because turning a parent also carries its
                 // children, the last bone ends with the full turn: with 2 bones and 40 degrees,
                 // the neck turns 20 and the head 40.
-                Quaternion rot = Quaternion.Slerp(Quaternion.identity, newRot, 1f / (float)segment.chainLength);
+                Quaternion rot = Quaternion.Slerp(Quaternion.identity, newRot, 1f / segment.chainLength);
                 Transform parentTransform = segment.lastTransform;
                 for (int l = 0; l < segment.chainLength; l++)
                 {
