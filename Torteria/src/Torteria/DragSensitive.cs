@@ -127,7 +127,7 @@ namespace Torteria
 		private float CalcAvgDistance()
 		{
 			float total = 0f;
-			float factor = (float) STANDARD_HEIGHT / (float) UnityEngine.Screen.height;
+			float factor = STANDARD_HEIGHT / UnityEngine.Screen.height;
 			for (int i=0; i<dists.Count; ++i) {
 				total += dists[i].distance*factor;
 			}

@@ -59,7 +59,7 @@ namespace Torteria
 			// Reading .material makes a per-renderer material copy, so fading one item leaves
 			// others sharing the material unchanged.
 			Color c = GetComponent<Renderer>().material.GetColor("_Color");
-			c.a = Mathf.Lerp((float)1, 0.0f, curTime/playTime);
+			c.a = Mathf.Lerp(1.0f, 0.0f, curTime/playTime);
 			GetComponent<Renderer>().material.SetColor("_Color", c);
 			
 			if(curTime >= playTime)
