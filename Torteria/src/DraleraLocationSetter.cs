@@ -60,11 +60,11 @@ public class DraleraLocationSetter : MonoBehaviour {
 
 		// Negative, because latitude decreases downward. Divided into a negative offset, it gives
 		// a positive fraction, which is then flipped to negative UI y.
-		float xDist = GameInfo.mapRightBottomLat - GameInfo.mapLeftTopLat;
-		float yDist = GameInfo.mapRightBottomLon - GameInfo.mapLeftTopLon;
+		float latDist = GameInfo.mapRightBottomLat - GameInfo.mapLeftTopLat;
+		float lonDist = GameInfo.mapRightBottomLon - GameInfo.mapLeftTopLon;
 
 		// Example: a longitude halfway across gives x = 0.5 * 0.995 * width.
-		rt.anchoredPosition = new Vector2((curLon - GameInfo.mapLeftTopLon) / yDist * adjustLon* pRT.sizeDelta.x, 
-										  (curLat - GameInfo.mapLeftTopLat) / xDist * adjustLat* -pRT.sizeDelta.y );
+		rt.anchoredPosition = new Vector2((curLon - GameInfo.mapLeftTopLon) / lonDist * adjustLon* pRT.sizeDelta.x, 
+										  (curLat - GameInfo.mapLeftTopLat) / latDist * adjustLat* -pRT.sizeDelta.y );
 	}
 }
